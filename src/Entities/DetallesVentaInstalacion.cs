@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Evlatia.Entities
+{
+	public class DetallesVentaInstalacion : List<DetalleVentaInstalacion>
+	{
+	}
+}
