@@ -65,7 +65,7 @@ namespace Telnotra.Data.Commands
 		public bool Execute( string connectionString, IEntity entity, DbConnection connection )
 		{
 			using( var wrapper = new ConnectionWrapper( connectionString, connection, null ) )
-			using( var reader = Create( wrapper.Connection ).ExecuteReader() )
+			using( var reader = SqlHelper.ExecuteReader( wrapper, this ) )
 			{
 				if( !reader.Read() )
 					return false;
