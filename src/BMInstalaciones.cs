@@ -28,8 +28,7 @@ namespace Evlatia.DataLibrary
 			var id = registro.Id;
 			if( id != 0 )
 			{
-				var tmp = DAInstalaciones.Obtener( id );
-				if( tmp == null )
+				if( DAInstalaciones.Obtener( id ) == null )
 					registro.Id = 0;
 				else Privilegios.ValidarPermiso( Privilegios.PERMISO_INSTALACIONES_MODIFICAR, DataLibrary.Properties.Resources.ModificarInstalacionSinPrivilegios );
 			}
@@ -102,8 +101,7 @@ namespace Evlatia.DataLibrary
 				var id = registro.Id;
 				if( id != 0 )
 				{
-					var tmp = DAInstalaciones.ObtenerDetalle( id, wrapper.Connection );
-					if( tmp == null )
+					if( DAInstalaciones.ObtenerDetalle( id, wrapper.Connection ) == null )
 						registro.Id = 0;
 					else Privilegios.ValidarPermiso( Privilegios.PERMISO_INSTALACIONES_MODIFICAR, DataLibrary.Properties.Resources.ModificarInstalacionSinPrivilegios );
 				}
