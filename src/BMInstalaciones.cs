@@ -63,8 +63,6 @@ namespace Evlatia.DataLibrary
 			var resultado = new DetallesVentaInstalacion();
 			using( var wrapper = new ConnectionWrapper( DataLibrary.Configuration.Globales.ConnectionString ) )
 			{
-				DetalleVentaInstalacion detalle;
-				uint disponible;
 				var conexion = wrapper.Connection;
 				
 				foreach( DetalleInstalacion registro in detalles )
@@ -72,8 +70,8 @@ namespace Evlatia.DataLibrary
 					var venta = registro.IdVenta;
 					var articulo = registro.IdArticulo;
 
-					detalle = DAVentas.ObtenerDetallePorArticuloParaInstalacion( venta, articulo, wrapper.Connection );
-					disponible = DAInstalaciones.ObtenerArticulosDisponiblesParaInstalar( venta, articulo, conexion );
+					var detalle = DAVentas.ObtenerDetallePorArticuloParaInstalacion( venta, articulo, conexion );
+					var disponible = DAInstalaciones.ObtenerArticulosDisponiblesParaInstalar( venta, articulo, conexion );
 
 					if(disponible < 1)
 					{
